@@ -1,0 +1,30 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace InfoZoom.Office
+{
+  internal enum InfoZoomEdition
+  {
+    Viewer = 1,
+    Evaluation = 2,
+    Desktop = 3,
+    Professional = 4,
+    Notes = 5,
+    SDK = 6,
+    Light = 7,
+    Explorer = 8,
+    Standard = 9,
+    Business = 10,
+    OEM = 11,
+    ViewerPlus = 12,
+  }
+
+  internal static class Win32Helper
+  {
+    [DllImport("user32.dll", SetLastError = true, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
+    public static extern bool SetForegroundWindow(IntPtr handle);
+
+    [DllImport("user32.dll", SetLastError = true, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
+    public static extern bool ShowWindow(IntPtr handle, int cmd);
+  }
+}
