@@ -83,7 +83,7 @@ public class InfoZoomManagerTests : IDisposable
   {
     var folder = NewFolder();
     var hh = Path.Combine(folder, "hh.exe");
-    File.WriteAllText(hh, "#!/bin/sh\necho \"$*\" > \"$0.txt\"\n");
+    File.WriteAllText(hh, "#!/bin/sh\necho \"$*\" > \"$0.tmp\" && mv \"$0.tmp\" \"$0.txt\"\n");
     Process.Start("chmod", "+x " + hh).WaitForExit();
     Environment.SetEnvironmentVariable("PATH", folder + ":" + Environment.GetEnvironmentVariable("PATH"));
     manager.ShowInfoZoomHelp("intro.htm");
