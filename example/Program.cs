@@ -23,7 +23,7 @@ class Program
           manager.StartInfoZoom();
         }
         break;
-      case "help":
+      case "help" when args.Length > 1:
         manager.ShowInfoZoomHelp(args[1]);
         break;
     }

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using InfoZoom.Data;
 using InfoZoom.Office.Common;
@@ -89,6 +90,12 @@ public class InfoZoomManagerTests : IDisposable
     manager.ShowInfoZoomHelp("intro.htm");
     Assert.True(SpinWait.SpinUntil(() => File.Exists(hh + ".txt"), 5000));
     Assert.EndsWith(".chm::/hlp/iz/all/intro.htm\n", File.ReadAllText(hh + ".txt"));
+  }
+
+  [Fact]
+  public void ExampleHelpWithoutTopicStillPrintsTheState()
+  {
+    Assembly.Load("example").EntryPoint.Invoke(null, new object[] { new[] { "help" } });
   }
 
   [Fact]
