@@ -142,9 +142,8 @@ namespace InfoZoom.Office.Common
       foreach (Process proc in Process.GetProcessesByName("InfoZoom"))
       {
         IntPtr handle = proc.MainWindowHandle;
-        IntPtr zero = IntPtr.Zero;
 
-        if (!zero.Equals(handle))
+        if (handle != IntPtr.Zero)
         {
           Win32Helper.ShowWindow(handle, 1);
           Win32Helper.SetForegroundWindow(handle);
