@@ -91,13 +91,13 @@ namespace InfoZoom.Office.Common
     /// <returns>Der InfoZoom-Applikationspfad</returns>
     internal string GetInfoZoomPath()
     {
-      var deviceKey = RegistryKey.OpenBaseKey(
+      var localMachineKey = RegistryKey.OpenBaseKey(
         RegistryHive.LocalMachine,
         Environment.Is64BitProcess ?
           RegistryView.Registry64 :
           RegistryView.Registry32);
 
-      RegistryKey registryKey = deviceKey.OpenSubKey(regPath, false);
+      RegistryKey registryKey = localMachineKey.OpenSubKey(regPath, false);
       
       var path = registryKey.GetValue("").ToString();
       return path.Substring(0, path.Length - 5);
